@@ -1,0 +1,78 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace XEngine
+{
+    public class XCamera : XComponent
+    {
+        public Vector3 Position;
+        public Vector3 Target;
+        public Vector3 Up = Vector3.Up;
+
+        public XCamera(XMain X) : base(X)
+        {
+        }
+        public Matrix View
+        {
+            get { return Matrix.CreateLookAt(Position, Target, Up); }
+        }
+        public Matrix Projection
+        {
+            get { return Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, X.GraphicsDevice.Viewport.AspectRatio, 0.1f, 10000f); }
+        }
+
+        // Draws a model with default lighting as this camera sees it.
+        public static void DrawModel(Model model, Matrix World, XCamera Camera)
+        {
+            foreach (ModelMesh mesh in model.Meshes)
+                foreach (BasicEffect effect in mesh.Effects)
+                    effect.EnableDefaultLighting();
+            model.Draw(World, Camera.View, Camera.Projection);
+        }
+    }
+
+    // Orbits TargetPosition at a distance, turned by yaw and pitch, each kept within its limits.
+    public class XArcBallCamera : XCamera
+    {
+        float Yaw, Pitch, MinDistance, MaxDistance, MinPitch, MaxPitch, Distance;
+        Vector3 target;
+
+        public XArcBallCamera(XMain X) : base(X)
+        {
+        }
+        public void ChangeSettings(float Yaw, float Pitch, float MinDistance, float MaxDistance, float MinPitch, float MaxPitch, float Distance)
+        {
+            this.MinDistance = MinDistance;
+            this.MaxDistance = MaxDistance;
+            this.MinPitch = MinPitch;
+            this.MaxPitch = MaxPitch;
+            this.Yaw = Yaw;
+            this.Pitch = Pitch;
+            this.Distance = Distance;
+            Place();
+        }
+        public Vector3 TargetPosition
+        {
+            get { return target; }
+            set { target = value; Place(); }
+        }
+        public void Rotate(float Yaw, float Pitch)
+        {
+            this.Yaw += Yaw;
+            this.Pitch += Pitch;
+            Place();
+        }
+        public void Zoom(float Distance)
+        {
+            this.Distance += Distance;
+            Place();
+        }
+        void Place()
+        {
+            Pitch = MathHelper.Clamp(Pitch, MinPitch, MaxPitch);
+            Distance = MathHelper.Clamp(Distance, MinDistance, MaxDistance);
+            Target = target;
+            Position = target + Vector3.Transform(new Vector3(0, 0, Distance), Matrix.CreateFromYawPitchRoll(Yaw, Pitch, 0));
+        }
+    }
+}
