@@ -78,7 +78,7 @@ namespace XEngine
         public Vector3 Position
         {
             get { return PhysicsBody.PhysicsBody.Position; }
-            set { PhysicsBody.PhysicsBody.Position = value; }
+            set { PhysicsBody.PhysicsBody.MoveTo(value, Orientation); }
         }
         public Vector3 Velocity
         {

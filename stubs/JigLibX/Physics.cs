@@ -55,12 +55,25 @@ namespace JigLibX.Physics
             Rigid = System.World.CreateRigidBody();
             Rigid.Tag = this;
             Rigid.AddShapes(Shape.Shapes(), Shape is TriangleMesh ? MassInertiaUpdateMode.Preserve : MassInertiaUpdateMode.Update);
+            // Bodies lose no speed of their own accord.
+            Rigid.Damping = (0, Rigid.Damping.Item2);
             System.Bodies.Add(this);
         }
         public Vector3 Position
         {
             get { return Rigid.Position.ToXna(); }
             set { Rigid.Position = value.ToJitter(); }
+        }
+        // Places the body at rest.
+        public void MoveTo(Vector3 Position, Matrix Orientation)
+        {
+            this.Position = Position;
+            this.Orientation = Orientation;
+            if (!Immovable)
+            {
+                Velocity = Vector3.Zero;
+                AngularVelocity = Vector3.Zero;
+            }
         }
         public Matrix Orientation
         {

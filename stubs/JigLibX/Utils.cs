@@ -5,6 +5,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace JigLibX.Utils
 {
+    // The triangles come out turning the other way from XNA's clockwise front faces, as Jitter2
+    // takes them.
     public static class ModelTriangles
     {
         public static void Extract(Model Model, List<Vector3> Vertices, List<int> Indices)
@@ -24,15 +26,15 @@ namespace JigLibX.Utils
                     {
                         ushort[] indices = new ushort[count];
                         part.IndexBuffer.GetData(part.StartIndex * 2, indices, 0, count);
-                        foreach (ushort index in indices)
-                            Indices.Add(first + index);
+                        for (int i = 0; i < count; i++)
+                            Indices.Add(first + indices[i - i % 3 + 2 - i % 3]);
                     }
                     else
                     {
                         int[] indices = new int[count];
                         part.IndexBuffer.GetData(part.StartIndex * 4, indices, 0, count);
-                        foreach (int index in indices)
-                            Indices.Add(first + index);
+                        for (int i = 0; i < count; i++)
+                            Indices.Add(first + indices[i - i % 3 + 2 - i % 3]);
                     }
                 }
         }
