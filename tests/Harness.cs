@@ -42,6 +42,12 @@ namespace GameTests
             SDL_PushEvent(ref e);
         }
 
+        // The mouse goes through the X server, where MonoGame reads it.
+        public static void Xdotool(string args)
+        {
+            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+        }
+
         public int Frame;
         readonly int Frames;
         readonly Action<int> Script;

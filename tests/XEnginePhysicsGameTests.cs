@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Linq;
 using JigLibX.Physics;
 using Microsoft.Xna.Framework;
@@ -17,11 +16,6 @@ namespace GameTests
         static Platform ThePlatform(Game1 game)
         {
             return game.Camera.X.Components.OfType<Platform>().Single();
-        }
-
-        static void Xdotool(string args)
-        {
-            Process.Start("xdotool", args).WaitForExit();
         }
 
         [Fact]
@@ -74,9 +68,9 @@ namespace GameTests
             float zoomed = 0;
             Harness.Run(game, 60, (h, f) =>
             {
-                if (f == 10) { Xdotool("mousemove 600 380"); }
-                if (f == 20) { before = game.Camera.Position - game.Camera.Target; Xdotool("mousemove_relative -- 50 0"); }
-                if (f == 30) { turned = game.Camera.Position - game.Camera.Target; Xdotool("click 5"); }
+                if (f == 10) { Harness.Xdotool("mousemove 600 380"); }
+                if (f == 20) { before = game.Camera.Position - game.Camera.Target; Harness.Xdotool("mousemove_relative -- 50 0"); }
+                if (f == 30) { turned = game.Camera.Position - game.Camera.Target; Harness.Xdotool("click 5"); }
                 if (f == 40) zoomed = Vector3.Distance(game.Camera.Position, game.Camera.Target);
             });
             // 50 pixels turn the yaw by 0.4 radians; one notch down zooms out by 1.8.

@@ -75,6 +75,10 @@ namespace XEngine
             }
         }
 
+        public PhysicsObject PhysicsObject
+        {
+            get { return PhysicsBody; }
+        }
         public Vector3 Position
         {
             get { return PhysicsBody.PhysicsBody.Position; }

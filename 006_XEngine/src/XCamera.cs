@@ -76,3 +76,65 @@ namespace XEngine
         }
     }
 }
+
+namespace XEngine
+{
+    // Turned by yaw, pitch and roll in degrees; moves along the way it faces.
+    public class XFirstPersonCamera : XCamera
+    {
+        public float Yaw, Pitch, Roll;
+
+        public XFirstPersonCamera(XMain X) : base(X)
+        {
+            Position = new Vector3(0, 10, 60);
+            Place();
+        }
+        public Matrix Turn
+        {
+            get { return Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(Yaw), MathHelper.ToRadians(Pitch), MathHelper.ToRadians(Roll)); }
+        }
+        public void Rotate(float Yaw, float Pitch, float Roll)
+        {
+            this.Yaw += Yaw;
+            this.Pitch = MathHelper.Clamp(this.Pitch + Pitch, -89f, 89f);
+            this.Roll += Roll;
+            Place();
+        }
+        // Movement is in the camera's frame: -Z forward, X to the right.
+        public void Move(Vector3 Movement)
+        {
+            Position += Vector3.Transform(Movement, Turn);
+            Place();
+        }
+        void Place()
+        {
+            Target = Position + Turn.Forward;
+            Up = Turn.Up;
+        }
+    }
+
+    // Follows a target from behind and above, closing a tenth of the way each frame.
+    public class XChaseCamera : XCamera, XUpdateable
+    {
+        public Vector3 ChaseTargetPosition, ChaseTargetDirection = Vector3.Forward;
+        public float Distance = 10f, Height = 3f;
+
+        public XChaseCamera(XMain X) : base(X)
+        {
+        }
+        Vector3 Desired
+        {
+            get { return ChaseTargetPosition - ChaseTargetDirection * Distance + Up * Height; }
+        }
+        public void Reset()
+        {
+            Position = Desired;
+            Target = ChaseTargetPosition;
+        }
+        public override void Update(GameTime gameTime)
+        {
+            Position = Vector3.Lerp(Position, Desired, 0.1f);
+            Target = ChaseTargetPosition;
+        }
+    }
+}
