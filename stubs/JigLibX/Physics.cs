@@ -112,12 +112,10 @@ namespace JigLibX.Physics
         // A body that may not freeze never goes to sleep.
         public bool AllowFreezing
         {
-            get { return Rigid.DeactivationTime != TimeSpan.MaxValue; }
             set { Rigid.DeactivationTime = value ? TimeSpan.FromSeconds(1) : TimeSpan.MaxValue; }
         }
         public bool ApplyGravity
         {
-            get { return Rigid.AffectedByGravity; }
             set { Rigid.AffectedByGravity = value; }
         }
         public void AddWorldForce(Vector3 Force)
@@ -149,7 +147,7 @@ namespace JigLibX.Physics
     {
         public HingeJoint(Body BodyA, Body BodyB, Vector3 Axis, Vector3 Position, float HalfWidth, float FwdAngle, float BckAngle, float SidewaysSlack, float Damping)
         {
-            new Jitter2.Dynamics.Constraints.HingeJoint(PhysicsSystem.CurrentPhysicsSystem.World, BodyA.Rigid, BodyB.Rigid, (BodyA.Position + Position).ToJitter(), Axis.ToJitter(), Jitter2.Dynamics.Constraints.AngularLimit.FromDegree(-BckAngle, FwdAngle), false);
+            new Jitter2.Dynamics.Constraints.HingeJoint(PhysicsSystem.CurrentPhysicsSystem.World, BodyA.Rigid, BodyB.Rigid, (BodyA.Position + Position).ToJitter(), Axis.ToJitter(), Jitter2.Dynamics.Constraints.AngularLimit.FromDegree(-BckAngle, FwdAngle), Jitter2.Dynamics.Constraints.JointDrive.None);
         }
     }
 
