@@ -22,7 +22,6 @@ namespace XEngine
     public class XMain
     {
         public GraphicsDevice GraphicsDevice;
-        public IServiceProvider Services;
         public ContentManager Content;
         public SpriteBatch spriteBatch;
         public PhysicsSystem physicsSystem = new PhysicsSystem();
@@ -34,7 +33,6 @@ namespace XEngine
         public XMain(GraphicsDevice GraphicsDevice, IServiceProvider Services)
         {
             this.GraphicsDevice = GraphicsDevice;
-            this.Services = Services;
             this.Content = new ContentManager(Services);
             this.Renderer = new XRenderer(this);
         }
