@@ -44,13 +44,15 @@ namespace GameTests
         {
             Game1 game = new Game1();
             Vector3 pushed = Vector3.Zero, jumped = Vector3.Zero, again = Vector3.Zero;
-            Harness.Run(game, Released + 40, (h, f) =>
+            Harness.Run(game, Released + 90, (h, f) =>
             {
-                if (f == Released) { game.scene.Ball.Position = new Vector3(0, 40, 0); Harness.Key(Keys.W, true); }
-                if (f == Released + 15) Harness.Key(Keys.W, false);
-                if (f == Released + 20) { pushed = game.scene.Ball.Velocity; h.Tap(Keys.Space); }
-                if (f == Released + 26) { jumped = game.scene.Ball.Velocity; h.Tap(Keys.Space); }
-                if (f == Released + 34) again = game.scene.Ball.Velocity;
+                // From rest on the start checkpoint.
+                if (f == Released + 30) h.Tap(Keys.Space);
+                if (f == Released + 36) { jumped = game.scene.Ball.Velocity; h.Tap(Keys.Space); }
+                if (f == Released + 44) again = game.scene.Ball.Velocity;
+                if (f == Released + 50) { game.scene.Ball.Position = new Vector3(0, 40, 0); Harness.Key(Keys.W, true); }
+                if (f == Released + 65) Harness.Key(Keys.W, false);
+                if (f == Released + 70) pushed = game.scene.Ball.Velocity;
             });
             // The camera looks along +X at the start, so W pushes along +X, capped at 45.
             Assert.Equal(45, pushed.X, 2);

@@ -10,14 +10,19 @@ namespace GameTests
         [Fact]
         public void OpensPausedOnTheMainMenuWithTheFrameRateAndStartDemoResumes()
         {
-            bool pausedAtStart = false;
+            bool pausedAtStart = false, pausedAfterEscape = false;
             string title = null;
-            Harness.Run(new XnaDemo.Game1(), 20, (h, f) =>
+            int openAfterEscape = 0;
+            Harness.Run(new XnaDemo.Game1(), 30, (h, f) =>
             {
-                if (f == 1) { pausedAtStart = XGameState.Paused; title = XMenus.Open[0].Title; h.Tap(Keys.Enter); }
+                if (f == 1) { pausedAtStart = XGameState.Paused; title = XMenus.Open[0].Title; h.Tap(Keys.Escape); }
+                if (f == 10) { pausedAfterEscape = XGameState.Paused; openAfterEscape = XMenus.Open.Count; h.Tap(Keys.Enter); }
             });
             Assert.True(pausedAtStart);
             Assert.Equal("X Engine Demo", title);
+            // Escape leaves the main menu as it is.
+            Assert.True(pausedAfterEscape);
+            Assert.Equal(1, openAfterEscape);
             Assert.True(XDebug.DisplayFramerate);
             Assert.Empty(XMenus.Open);
             Assert.False(XGameState.Paused);
@@ -68,6 +73,7 @@ namespace GameTests
             Assert.Equal(1024, game.graphics.PreferredBackBufferWidth);
             Assert.Equal(768, game.graphics.PreferredBackBufferHeight);
             Assert.Equal(new Vector2(1024, 768), XMenus.Menu("Main Menu").Style.BottomRight);
+            Assert.Equal(new Vector2(512, 768), XMenus.Menu("Pause Menu").Style.BottomRight);
             Assert.InRange(stopped, 89, 100);
         }
     }

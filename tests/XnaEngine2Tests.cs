@@ -17,15 +17,20 @@ namespace GameTests
         {
             bool pausedAtStart = false;
             string title = null;
-            int afterDown = -1, afterUp = -1;
-            Harness.Run(new XEngine_Tutorial.Game1(), 40, (h, f) =>
+            int afterDown = -1, afterUp = -1, openAfterEscape = 0;
+            bool pausedAfterEscape = false;
+            Harness.Run(new XEngine_Tutorial.Game1(), 50, (h, f) =>
             {
-                if (f == 1) { pausedAtStart = XGameState.Paused; title = ActiveTitle(); h.Tap(Keys.Down); }
-                if (f == 10) { afterDown = XMenus.Open[0].Selected; h.Tap(Keys.Up); }
-                if (f == 20) { afterUp = XMenus.Open[0].Selected; h.Tap(Keys.Enter); }
+                if (f == 1) { pausedAtStart = XGameState.Paused; title = ActiveTitle(); h.Tap(Keys.Escape); }
+                if (f == 10) { pausedAfterEscape = XGameState.Paused; openAfterEscape = XMenus.Open.Count; h.Tap(Keys.Down); }
+                if (f == 20) { afterDown = XMenus.Open[0].Selected; h.Tap(Keys.Up); }
+                if (f == 30) { afterUp = XMenus.Open[0].Selected; h.Tap(Keys.Enter); }
             });
             Assert.True(pausedAtStart);
             Assert.Equal("X Engine Demo", title);
+            // Escape leaves the main menu as it is.
+            Assert.True(pausedAfterEscape);
+            Assert.Equal(1, openAfterEscape);
             Assert.Equal(1, afterDown);
             Assert.Equal(0, afterUp);
             Assert.Empty(XMenus.Open);

@@ -103,8 +103,9 @@ namespace XEngine_Tutorial
             string SelectedItem;
 
             // Requires Escape down in state 1 and up in state 0, so it fires once per transition
-            // rather than every frame the key is held.
-            if (XInput.Device(1).KBState(1).IsKeyDown(Keys.Escape) && XInput.Device(1).KBState(0).IsKeyUp(Keys.Escape))
+            // rather than every frame the key is held. Not while the main menu is open, which only
+            // its own items close.
+            if (!XMenus.Open.Contains(XMenus.Menu("Main Menu")) && XInput.Device(1).KBState(1).IsKeyDown(Keys.Escape) && XInput.Device(1).KBState(0).IsKeyUp(Keys.Escape))
             {
                 // Pause state and pause menu flip together; keeping them in step decides whether
                 // arrows turn the ship or move the menu.

@@ -99,13 +99,13 @@ namespace XEnginePhysicsGame
                     Parent.Camera.Zoom((Gamepad.ButtonDown(Buttons.DPadDown) ? 0.15f : 0.0f) + (Gamepad.ButtonDown(Buttons.DPadUp) ? -0.15f : 0.0f));
 
                     // Shares the jumping flag with the keyboard, so both devices obey the same
-                    // one-jump-per-landing rule.
+                    // one-jump-per-landing rule. A Space jump made this frame is not cleared here.
                     if (!jumping && Gamepad.ButtonPressed(Buttons.A))
                     {
                         jumping = true;
                         Parent.scene.Ball.Actor.PhysicsBody.PhysicsBody.ApplyBodyImpulse(Vector3.Transform(new Vector3(0, 1200000, 0), Matrix.Invert(Parent.scene.Ball.Orientation)));
                     }
-                    else if (jumping)
+                    else if (jumping && !Keyboard.KeyPressed(Keys.Space))
                     {
                         if (Parent.scene.Ball.Actor.Collisions.Count > 0)
                             jumping = false;

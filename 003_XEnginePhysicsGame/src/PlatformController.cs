@@ -38,7 +38,7 @@ namespace XEnginePhysicsGame
 
             // Damp out angular motion
             {
-                Vector3 raw = body.Torque * -body.Mass;
+                Vector3 raw = body.AngularVelocity * -body.Mass;
                 if (!(Single.IsNaN(raw.X) && Single.IsNaN(raw.Y) && Single.IsNaN(raw.Z)))
                     body.AddWorldTorque(raw);
                

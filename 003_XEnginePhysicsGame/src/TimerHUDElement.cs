@@ -47,9 +47,9 @@ namespace XEnginePhysicsGame
                 // digits.
                 string MinStr = Minute.ToString().Length == 1 ? "0" + Minute.ToString() : Minute.ToString();
                 string SecStr = Seconds.ToString().Length == 1 ? "0" + Seconds.ToString() : Seconds.ToString();
-                // Substring(2) drops the leading "0." of the fraction. 0.5 becomes "5" and is
-                // padded to "50". A zero fraction prints "0" and becomes "00".
-                string MSecStr = Millisec.ToString().Length > 1 ? Millisec.ToString().Substring(2) : "00";
+                // Fixed-point, so a tiny fraction never prints in exponent form. Substring(2) drops
+                // the leading "0." and the first two digits are kept: 0.5 becomes "50".
+                string MSecStr = Millisec.ToString("F7").Length > 1 ? Millisec.ToString("F7").Substring(2) : "00";
                 MSecStr = MSecStr.Length == 1 ? MSecStr + "0" : MSecStr.Substring(0, 2);
 
                 string TotalStr = MinStr + ":" + SecStr + "." + MSecStr;

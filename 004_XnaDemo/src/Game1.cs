@@ -103,7 +103,7 @@ namespace XnaDemo
             MainMenuStyle.TitleLocation = new Vector2(10, 10);
 
             PauseMenuStyle = MainMenuStyle;
-            PauseMenuStyle.BottomRight = new Vector2(0, Window.ClientBounds.Width / 2);
+            PauseMenuStyle.BottomRight = new Vector2(Window.ClientBounds.Width / 2, Window.ClientBounds.Height);
             PauseMenuStyle.FillTexture = "Content\\Textures\\Menus\\Menu_Fill";
         }
         /// <summary>
@@ -134,8 +134,9 @@ namespace XnaDemo
         {
             // Edge detection: fires only on the frame a button or key is down in state 1 and up in
             // state 0, so holding Start or Escape toggles once rather than every frame.
-            if (XInput.Device(1).GPState(1).IsButtonDown(Buttons.Start) && XInput.Device(1).GPState(0).IsButtonUp(Buttons.Start)
-                || XInput.Device(2).KBState(1).IsKeyDown(Keys.Escape) && XInput.Device(2).KBState(0).IsKeyUp(Keys.Escape))
+            // Not while the main menu is open, which only its own items close.
+            if (!XMenus.Open.Contains(XMenus.Menu("Main Menu")) && (XInput.Device(1).GPState(1).IsButtonDown(Buttons.Start) && XInput.Device(1).GPState(0).IsButtonUp(Buttons.Start)
+                || XInput.Device(2).KBState(1).IsKeyDown(Keys.Escape) && XInput.Device(2).KBState(0).IsKeyUp(Keys.Escape)))
             {
                 // Pause and the pause menu are toggled together so they stay in step;
                 // HandleMenuInput relies on the menu being open whenever the game is paused.

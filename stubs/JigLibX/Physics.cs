@@ -28,7 +28,8 @@ namespace JigLibX.Physics
             get { return World.Gravity.ToXna(); }
             set { World.Gravity = value.ToJitter(); }
         }
-        // One step: the controllers first, then Jitter2; the contacts are read after it.
+        // One step: the controllers first, then Jitter2; the contacts are read after it, at the
+        // bodies' new positions, so a body that has moved away no longer counts as touching.
         public void Integrate(float dt)
         {
             foreach (Controller controller in Controllers.ToArray())
@@ -38,7 +39,11 @@ namespace JigLibX.Physics
             {
                 body.Collisions.Clear();
                 foreach (Arbiter arbiter in body.Rigid.Contacts)
-                    body.Collisions.Add(new CollisionInfo { Body0 = (Body)arbiter.Body1.Tag, Body1 = (Body)arbiter.Body2.Tag });
+                {
+                    arbiter.Handle.Data.UpdatePosition();
+                    if (arbiter.Handle.Data.UsageMask != 0)
+                        body.Collisions.Add(new CollisionInfo { Body0 = (Body)arbiter.Body1.Tag, Body1 = (Body)arbiter.Body2.Tag });
+                }
             }
         }
     }
@@ -89,11 +94,6 @@ namespace JigLibX.Physics
         {
             get { return Rigid.AngularVelocity.ToXna(); }
             set { Rigid.AngularVelocity = value.ToJitter(); }
-        }
-        // The torque gathered for the next step.
-        public Vector3 Torque
-        {
-            get { return Rigid.Torque.ToXna(); }
         }
         public float Mass
         {
