@@ -116,7 +116,7 @@ namespace WindowsGame1
             if (XInput.Keyboard.KeyPressed(Keys.Enter) == true) smoke = !smoke;
             if (XInput.Keyboard.KeyPressed(Keys.RightShift) == true)
             {
-                if ((object)XPlayers.Get(1).Camera == (object)XCameras.Get(1)) XPlayers.Get(1).Camera = XCameras.Get(2);
+                if (XPlayers.Get(1).Camera == XCameras.Get(1)) XPlayers.Get(1).Camera = XCameras.Get(2);
                 else XPlayers.Get(1).Camera = XCameras.Get(1);
             }
 

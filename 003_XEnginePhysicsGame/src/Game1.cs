@@ -78,7 +78,7 @@ namespace XEnginePhysicsGame
             this.cam.Target = new Vector3(120f, 10f, -70f);
             // Orbits a radius of 280 around (120, 120, -70). The angle is t/4, so one full turn
             // takes 8π ≈ 25.1 seconds.
-            this.cam.Position = new Vector3((float)Math.Sin((double)(((float)gameTime.TotalGameTime.TotalSeconds) / 4f)) * 280f, 0f, (float)Math.Cos((double)(((float)gameTime.TotalGameTime.TotalSeconds) / 4f)) * 280f) + new Vector3(120f, 120f, -70f);
+            this.cam.Position = new Vector3((float)Math.Sin((float)gameTime.TotalGameTime.TotalSeconds / 4f) * 280f, 0f, (float)Math.Cos((float)gameTime.TotalGameTime.TotalSeconds / 4f) * 280f) + new Vector3(120f, 120f, -70f);
 
             this.input.Update(gameTime);
 
