@@ -203,13 +203,10 @@ namespace XnaDemo
             // depends on the frame rate.
             if (KBState.IsKeyDown(Keys.Right))
             { XScene.Actor("Actor1").Rotation.Y -= 0.5F; }
-            KBState = XInput.Device(2).KBState(1);
             if (KBState.IsKeyDown(Keys.Left))
             { XScene.Actor("Actor1").Rotation.Y += 0.5F; }
-            KBState = XInput.Device(2).KBState(1);
             if (KBState.IsKeyDown(Keys.Up))
             { XScene.Actor("Actor1").Rotation.X += 0.5F; }
-            KBState = XInput.Device(2).KBState(1);
             if (KBState.IsKeyDown(Keys.Down))
             { XScene.Actor("Actor1").Rotation.X -= 0.5F; }
         }
