@@ -63,9 +63,9 @@ namespace XEnginePhysicsGame
         {
             if (Display)
             {
-                float number = CurrentTime - (int)CurrentTime;
+                float fraction = CurrentTime - (int)CurrentTime;
 
-                int Size = (int)(600 * number);
+                int Size = (int)(600 * fraction);
 
                 if(Running)
                 X.spriteBatch.Draw(Numbers, new Rectangle(X.GraphicsDevice.Viewport.Width / 2 - Size / 2, X.GraphicsDevice.Viewport.Height / 2 - Size / 2, Size, Size),
